@@ -13,10 +13,6 @@ namespace Alvitia.DoseConverter.DataModel.Stds {
     /// </summary>
     public class CS : XTypedElement {
 
-        public static explicit operator CS(XElement xe) {
-            return XTypedServices.ToXTypedElement<CS>(xe, Alvitia.DoseConverter.DataModel.Forskrivning.V2010_04_01.LinqToXsdTypeManager.Instance);
-        }
-
         public string V {
             get {
                 return (string)this.Untyped.Attribute("V");
@@ -80,10 +76,6 @@ namespace Alvitia.DoseConverter.DataModel.Stds {
     /// </summary>
     public class PQ : XTypedElement {
 
-        public static explicit operator PQ(XElement xe) {
-            return XTypedServices.ToXTypedElement<PQ>(xe, Alvitia.DoseConverter.DataModel.Forskrivning.V2010_04_01.LinqToXsdTypeManager.Instance);
-        }
-
         public double? V {
             get {
                 return (double?)this.Untyped.Attribute("V");
@@ -115,10 +107,6 @@ namespace Alvitia.DoseConverter.DataModel.Stds {
     /// </summary>
     public class TS : XTypedElement, IComparable<TS> {
 
-        public static explicit operator TS(XElement xe) {
-            return XTypedServices.ToXTypedElement<TS>(xe, Alvitia.DoseConverter.DataModel.Forskrivning.V2010_04_01.LinqToXsdTypeManager.Instance);
-        }
-
         public string V {
             get {
                 return (string)this.Untyped.Attribute("V");
@@ -135,10 +123,6 @@ namespace Alvitia.DoseConverter.DataModel.Stds {
     /// Web address (kith URL): V is the URI. REF reads its element metadata through IXMetaData.
     /// </summary>
     public class URL : XTypedElement, IXMetaData {
-
-        public static explicit operator URL(XElement xe) {
-            return XTypedServices.ToXTypedElement<URL>(xe, Alvitia.DoseConverter.DataModel.Forskrivning.V2010_04_01.LinqToXsdTypeManager.Instance);
-        }
 
         public Uri V {
             get {
