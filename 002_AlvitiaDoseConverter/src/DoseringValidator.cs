@@ -112,9 +112,9 @@ namespace Alvitia.DoseConverter
                         {
                             foreach (var fasteUkedager in doseFastTidspunkt.FastDose.FasteUkedager)
                             {
-                                // Counts the entries whose first weekday matches this weekday;
-                                // more than one means a weekday is used twice.
-                                if (dosering.DoseFastTidspunkt.Count(x => x.FastDose.FasteUkedager.FirstOrDefault() != null && x.FastDose.FasteUkedager.FirstOrDefault().DN == fasteUkedager.DN) > 1)
+                                // Counts the entries that hold this weekday; more than one
+                                // means a weekday is used twice.
+                                if (dosering.DoseFastTidspunkt.Count(x => x.FastDose.FasteUkedager.Any(y => y.DN == fasteUkedager.DN)) > 1)
                                 {
                                     return DssnKortdoseResult.InvalidDosering;
                                 }
@@ -328,9 +328,15 @@ namespace Alvitia.DoseConverter
                 }
 
                 var sluttidspunkt = Utils.ParseXmlDate(structuredDose[i-1].Sluttidspunkt.V);
-                
+                var starttidspunkt = structuredDose[i].Starttidspunkt != null ? Utils.ParseXmlDate(structuredDose[i].Starttidspunkt.V) : null;
+                // A date that is missing or does not parse makes the dosering invalid.
+                if (!sluttidspunkt.HasValue || !starttidspunkt.HasValue)
+                {
+                    return DssnKortdoseResult.InvalidDosering;
+                }
+
                 // An end equal to the next start is allowed; only a strict overlap is rejected.
-                if (sluttidspunkt.Value > Utils.ParseXmlDate(structuredDose[i].Starttidspunkt.V).Value)
+                if (sluttidspunkt.Value > starttidspunkt.Value)
                 {
                     return DssnKortdoseResult.SemanticError;
                 }

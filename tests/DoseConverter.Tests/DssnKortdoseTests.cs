@@ -39,6 +39,12 @@ namespace DoseConverter.Tests
                 Dosering("2020-01-01", null, Dose("<Tidsomrade V=\"1\" DN=\"Morgen\"/><GisEksakt>true</GisEksakt>"))).DssnKortdoseResult);
             Assert.Equal(DssnKortdoseResult.SemanticError, Convert(Dosering("2020-01-01", null, Dose(Morgen), Dose(Morgen))).DssnKortdoseResult);
             Assert.Equal(DssnKortdoseResult.InvalidDosering, Convert(Dosering("2020-01-01", "2020-01-10T12:00:00", Dose(Morgen))).DssnKortdoseResult);
+            Assert.Equal(DssnKortdoseResult.InvalidDosering, Convert(
+                Dosering(null, "2020-01-05", Dose(Morgen)),
+                Dosering(null, null, Dose(Morgen))).DssnKortdoseResult);
+            Assert.Equal(DssnKortdoseResult.InvalidDosering, Convert(
+                Dosering("2020-01-01", "2020-01-10T00:00:00Z", Dose(Morgen)),
+                Dosering("2020-01-10", null, Dose(Morgen))).DssnKortdoseResult);
         }
 
         [Fact]
@@ -84,6 +90,8 @@ namespace DoseConverter.Tests
                 Dosering("2020-01-10", null, Dose(Morgen, "", Weekdays("Mandag")))), true).DssnKortdoseResult);
             Assert.Equal(DssnKortdoseResult.InvalidDosering, this.converter.GetDssnKortdose(List(Dosering("2020-01-01", null,
                 Dose(Morgen, "", Weekdays("Mandag")), Dose(Kveld, "", Weekdays("Mandag")))), true).DssnKortdoseResult);
+            Assert.Equal(DssnKortdoseResult.InvalidDosering, this.converter.GetDssnKortdose(List(Dosering("2020-01-01", null,
+                Dose(Morgen, "", Weekdays("Mandag", "Torsdag")), Dose(Kveld, "", Weekdays("Torsdag")))), true).DssnKortdoseResult);
         }
 
         [Fact]
