@@ -328,7 +328,7 @@ namespace Alvitia.DoseConverter
                 }
 
                 var sluttidspunkt = Utils.ParseXmlDate(structuredDose[i-1].Sluttidspunkt.V);
-                var starttidspunkt = structuredDose[i].Starttidspunkt != null ? Utils.ParseXmlDate(structuredDose[i].Starttidspunkt.V) : null;
+                var starttidspunkt = structuredDose[i].Starttidspunkt.ToDateTime();
                 // A date that is missing or does not parse makes the dosering invalid.
                 if (!sluttidspunkt.HasValue || !starttidspunkt.HasValue)
                 {
