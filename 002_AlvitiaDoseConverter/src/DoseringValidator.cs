@@ -249,9 +249,9 @@ namespace Alvitia.DoseConverter
             {
                 // Missing off and on day counts count as 0. With weekdays both must be whole
                 // weeks, so 14 passes and 10 is rejected.
-                int daysAfterStart = doseFastTidspunkt.FastDose.DagerAv ?? 0;
-                int daysBeforeEnd = doseFastTidspunkt.FastDose.DagerPa ?? 0;
-                if (daysAfterStart % 7 != 0 || daysBeforeEnd % 7 != 0)
+                int daysOff = doseFastTidspunkt.FastDose.DagerAv ?? 0;
+                int daysOn = doseFastTidspunkt.FastDose.DagerPa ?? 0;
+                if (daysOff % 7 != 0 || daysOn % 7 != 0)
                 {
                     return DssnKortdoseResult.SemanticError;   
                 }
