@@ -147,8 +147,8 @@ namespace Alvitia.DoseConverter
             }
 
             // Validate doses
-            var doses = dosering.DoseFastTidspunkt.Where(d => d.Intervall != null).Select(d => d.Intervall).Distinct();
-            if (doses.Count() > 1)
+            var intervals = dosering.DoseFastTidspunkt.Where(d => d.Intervall != null).Select(d => d.Intervall).Distinct();
+            if (intervals.Count() > 1)
             {
                 return DssnKortdoseResult.SemanticError;
             }
@@ -159,7 +159,7 @@ namespace Alvitia.DoseConverter
                 return DssnKortdoseResult.SemanticError;
             }
 
-            if (doses.Any() && dosages.Any())
+            if (intervals.Any() && dosages.Any())
             {
                 return DssnKortdoseResult.SemanticError;
             }
