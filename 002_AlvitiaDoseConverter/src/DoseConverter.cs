@@ -66,8 +66,7 @@ namespace Alvitia.DoseConverter
                 dssnText = "Doseres etter AK journal.";
             }
 
-            var doseConverter = new DssnKortdoseList(DssnKortdoseResult.Success, dssnText, kortdoser);
-            return doseConverter;
+            return new DssnKortdoseList(DssnKortdoseResult.Success, dssnText, kortdoser);
         }
 
         private DssnKortdose GenerateDssKortdose(Alvitia.DoseConverter.DataModel.Doseringer structuredDose, bool isAkPrescription)
@@ -102,8 +101,7 @@ namespace Alvitia.DoseConverter
                 dssnText = "Doseres etter AK journal.";
             }
 
-            var doseConverter = new DssnKortdose(DssnKortdoseResult.Success, dssnText, kortdose);
-            return doseConverter;
+            return new DssnKortdose(DssnKortdoseResult.Success, dssnText, kortdose);
         }
 
         /// <summary>
@@ -130,8 +128,7 @@ namespace Alvitia.DoseConverter
                 return new DssnKortdose(DssnKortdoseResult.StringToXmlParsingError);
             }
             // The schema check runs again inside this call, so a valid string is validated twice.
-            var result = this.GetDssnKortdose((DataModel.Doseringer)doc.Root);
-            return result;
+            return this.GetDssnKortdose((DataModel.Doseringer)doc.Root);
         }
 
         /// <summary>
