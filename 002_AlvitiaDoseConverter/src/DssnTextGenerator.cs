@@ -18,7 +18,7 @@ namespace Alvitia.DoseConverter
         {
             var sb = new StringBuilder();
 
-            var ds = structuredDose.Dosering.ToList().OrderBy(x => x.Starttidspunkt).ToList();
+            var ds = structuredDose.Dosering.OrderBy(x => x.Starttidspunkt).ToList();
 
             for (var index = 0; index < ds.Count; index++)
             {
